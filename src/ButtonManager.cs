@@ -107,7 +107,6 @@ public class ButtonManager : MonoBehaviour {
 	}
 
 	public void PlayGiftAnimation(){
-		isSnowing = false;
 		isShowingGift = true;
 		// The float cast truncates, so rand is 1 to 8 and the index is 0 to 7; at least eight
 		// sprites must load.
@@ -141,16 +140,16 @@ public class ButtonManager : MonoBehaviour {
 				isPlaying = true;
 			}
         }else{
-			questionButton.interactable = false;
 			isButtonPressed = true;
 			if(micConnected){
+				questionButton.interactable = false;
 				goAudioSource.clip = Microphone.Start(null, false, 4, maxFreq);
 				anim.Play("oci");
+				giftButton.interactable = false;
+				sleepButton.interactable = false;
+				eatButton.interactable = false;
+				singButton.interactable = false;
 			}
-			giftButton.interactable = false;
-			sleepButton.interactable = false;
-			eatButton.interactable = false;
-			singButton.interactable = false;
 		}
 	}
 }

@@ -65,6 +65,8 @@ public class SnowBallTouchScript : MonoBehaviour {
 						rotZ *= 180 / Mathf.PI;
 						
 						leftEye.transform.Rotate(0f, 0f, rotZ);
+						rightEye.transform.eulerAngles = new Vector3(0, 0, 0);
+						rightEye.transform.Rotate(0f, 0f, Mathf.Atan2(mousePosY - rightEye.transform.position.y, mousePosX - rightEye.transform.position.x) * 180 / Mathf.PI);
 					}
                 }
             }

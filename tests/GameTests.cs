@@ -61,6 +61,11 @@ public class GameTests
 		Assert.Contains("dog=govori | gift=- | snow=off | music=off | voice=on | buttons=snow |", Game.Run("wait 0.6"));
 		Assert.Contains("dog=govori", Game.Run("wait 3"));
 		Assert.Contains("dog=radva se | gift=- | snow=off | music=off | voice=off | buttons=gift eat sing sleep snow talk |", Game.Run("wait 1.3"));
+		string[] microphones = Microphone.devices;
+		Microphone.devices = new string[0];
+		Game.Load();
+		Microphone.devices = microphones;
+		Assert.Contains("dog=radva se | gift=- | snow=off | music=off | voice=off | buttons=gift eat sing sleep snow talk |", Game.Run("talk"));
 	}
 
 	[Fact]
@@ -79,9 +84,9 @@ public class GameTests
 	}
 
 	[Fact]
-	public void LeftEyeFollowsThePointerOffTheBody()
+	public void EyesFollowThePointerOffTheBody()
 	{
-		Assert.Contains("eyes=90 0 ", Game.Run("down 906 972"));
+		Assert.Contains("eyes=90 111.8 ", Game.Run("down 906 972"));
 		float z = float.Parse(Game.Run("down 100 100").Split("eyes=")[1].Split(' ')[0], CultureInfo.InvariantCulture);
 		Assert.InRange(z, -180, -90);
 		Assert.Contains("eyes=0 0 ", Game.Run("up"));

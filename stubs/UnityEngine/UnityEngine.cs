@@ -246,7 +246,7 @@ namespace UnityEngine
 	public static class Microphone
 	{
 		private static DateTime end;
-		public static string[] devices => new[] { "stand-in microphone" };
+		public static string[] devices = { "stand-in microphone" };
 
 		public static void GetDeviceCaps(string device, out int minFreq, out int maxFreq)
 		{
