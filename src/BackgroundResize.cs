@@ -27,11 +27,11 @@ public class BackgroundResize : MonoBehaviour
 	
 	private void Resize(bool keepAspect = false)
 	{
-		SpriteRenderer sprite = GetComponent<SpriteRenderer>() as SpriteRenderer;
+		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
 		transform.localScale = new Vector3(1, 1, 1);
 		
-		float width = sprite.sprite.bounds.size.x;
-		float height = sprite.sprite.bounds.size.y;
+		float width = spriteRenderer.sprite.bounds.size.x;
+		float height = spriteRenderer.sprite.bounds.size.y;
 		
 		float worldScreenHeight = Camera.main.orthographicSize * 2.0f;
 		// Visible width is derived from the height and the screen pixel ratio, e.g.
