@@ -43,10 +43,9 @@ public class SnowBallTouchScript : MonoBehaviour {
             {
                 if (touchBeganInBody)
                 {
-                    DateTime dt = DateTime.Now;
                     // Holding longer than 0.5 s after touching the body plays this animation on
                     // each frame the button stays held.
-                    if (dt.Ticks - lastTouchTime > jumpMaxDuration)
+                    if (DateTime.Now.Ticks - lastTouchTime > jumpMaxDuration)
                     {
                         anim.Play("blije");
                     }
@@ -72,10 +71,9 @@ public class SnowBallTouchScript : MonoBehaviour {
             }
             if (Input.GetMouseButtonUp(0))
             {
-                DateTime dt = DateTime.Now;
                 // A release within 0.5 s of touching the body barks; returning skips the press
                 // check for this frame.
-                if (dt.Ticks - lastTouchTime < jumpMaxDuration && touchBeganInBody)
+                if (DateTime.Now.Ticks - lastTouchTime < jumpMaxDuration && touchBeganInBody)
                 {
                     anim.Play("lae");
                     touchBeganInBody = false;
