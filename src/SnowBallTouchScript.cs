@@ -61,11 +61,11 @@ public class SnowBallTouchScript : MonoBehaviour {
 						// e.g. a pointer straight above the eye gives 90 degrees.
 						leftEye.transform.eulerAngles = new Vector3(0, 0, 0);
 						float rotZ = Mathf.Atan2(mousePosY - leftEye.transform.position.y, mousePosX - leftEye.transform.position.x);   
-						rotZ *= 180 / Mathf.PI;
+						rotZ *= Mathf.Rad2Deg;
 						
 						leftEye.transform.Rotate(0f, 0f, rotZ);
 						rightEye.transform.eulerAngles = new Vector3(0, 0, 0);
-						rightEye.transform.Rotate(0f, 0f, Mathf.Atan2(mousePosY - rightEye.transform.position.y, mousePosX - rightEye.transform.position.x) * 180 / Mathf.PI);
+						rightEye.transform.Rotate(0f, 0f, Mathf.Atan2(mousePosY - rightEye.transform.position.y, mousePosX - rightEye.transform.position.x) * Mathf.Rad2Deg);
 					}
                 }
             }

@@ -304,6 +304,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = 180 / PI;
 
 		public static float Atan2(float y, float x)
 		{
