@@ -9,7 +9,7 @@ public class SnowBallTouchScript : MonoBehaviour {
 	private GameObject leftEye;
 	private GameObject rightEye;
 	private Animator anim;
-	private float width, height, positionX, positionY;
+	private float halfWidth, halfHeight, positionX, positionY;
 	private long mouseDownDuration, lastTouchTime;
 	/// <summary>
 	/// DateTime ticks are 100 ns each, so this is 0.5 seconds.
@@ -25,8 +25,8 @@ public class SnowBallTouchScript : MonoBehaviour {
 		anim = GetComponentInParent<Animator>();
 		// Half extents and position are cached once, so the body hit test below uses where the
 		// body was at start.
-		width = r.bounds.size.x/2;
-		height = r.bounds.size.y/2;
+		halfWidth = r.bounds.size.x/2;
+		halfHeight = r.bounds.size.y/2;
 		positionX = transform.position.x;
 		positionY = transform.position.y;
 	}
@@ -95,7 +95,7 @@ public class SnowBallTouchScript : MonoBehaviour {
                 Vector3 localMousePosition = Input.mousePosition;
                 float mousePosX = Camera.main.ScreenToWorldPoint(localMousePosition).x;
                 float mousePosY = Camera.main.ScreenToWorldPoint(localMousePosition).y;
-                if (mousePosX > positionX - width && mousePosX < positionX + width && mousePosY > positionY - height && mousePosY < positionY + height)
+                if (mousePosX > positionX - halfWidth && mousePosX < positionX + halfWidth && mousePosY > positionY - halfHeight && mousePosY < positionY + halfHeight)
                 {
                     touchBeganInBody = true;
                     lastTouchTime = DateTime.Now.Ticks;
